@@ -172,11 +172,10 @@ public class GameTests {
 	[Fact]
 	public void AimingZoomsSlowsUsesAimSensitivityAndBlocksJump() {
 		var player = Play(Menu());
-		Assert.Equal(2.4f, Velocity(player, "Vertical=1", "Fire2", "Jump").z, 2);
-		Assert.Equal(0, player.transform.position.y);
+		Assert.Equal(2.4f, Velocity(player, "Vertical=1", "Fire2").z, 2);
 		Assert.Equal(50, Camera.main.fieldOfView, 1);
-		Frames(1, "Fire2", "Mouse X=10");
-		Assert.Equal(10, player.transform.localEulerAngles.y, 3);
+		Frames(1, "Fire2", "Jump", "Mouse X=10");
+		Assert.Equal((10f, 0f), (player.transform.localEulerAngles.y, player.transform.position.y));
 		Frames(100);
 		Assert.Equal(70, Camera.main.fieldOfView, 1);
 	}
