@@ -95,7 +95,7 @@ static class Program {
 	static string Active(params string[] names) => Join(names.Where(n => Find(n).activeInHierarchy).ToArray());
 
 	static void Print() {
-		Console.WriteLine(Engine.quit ? "quit" : $"scene {Application.loadedLevel} | time {Time.time:F2} | sounds [{Join(Engine.objects.Where(g => g.GetComponent<AudioSource>() != null).Select(g => g.name).ToArray())}]");
+		Console.WriteLine(Engine.quit ? "quit" : $"scene {Application.loadedLevel} | time {Time.time:F2} | sounds [{Join(Engine.objects.Select(g => g.GetComponent<AudioSource>()).Where(a => a != null).Select(a => $"{a.gameObject.name}(volume {a.volume})").ToArray())}]");
 		if (Engine.quit) {
 			return;
 		}
