@@ -4,15 +4,16 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 static class Program {
 	const string Usage = "usage: click Play|Options|Info|Back|Quit | hover | slide EffectVolume|mouseSensSlider|AimSensSlider|FOVSlider VALUE | toggle on|off"
 		+ " | frames N [Vertical=V Horizontal=H MouseX=X MouseY=Y Fire2 Walk Jump] | damage player|enemy1|enemy2 N | heal player | weapon Rifle|Knife|Grenade|none | screen W H";
 	static readonly string[] sliders = { "EffectVolume", "mouseSensSlider", "AimSensSlider", "FOVSlider" }, axes = { "Vertical", "Horizontal", "MouseX", "MouseY" };
-	static readonly string[] buttons = { "Fire2", "Walk", "Jump" }, targets = { "player", "enemy1", "enemy2" }, weapons = { "Rifle", "Knife", "Grenade" };
+	static readonly string[] buttons = { "Fire2", "Walk", "Jump" }, targets = { "player", "enemy1", "enemy2" };
 
 	static void Main() {
-		Scenes.Register();
+		Register();
 		Engine.Load(0);
 		Print();
 		string line;
@@ -27,8 +28,6 @@ static class Program {
 	}
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
-
-	static GameObject Find(string name) => Scenes.Find(name);
 
 	// A component of the loaded scene's object that a command names, if the name is one it takes.
 	static T Get<T>(string name, params string[] known) where T : class {
@@ -95,10 +94,11 @@ static class Program {
 	static string Active(params string[] names) => Join(names.Where(n => Find(n).activeInHierarchy).ToArray());
 
 	static void Print() {
-		Console.WriteLine(Engine.quit ? "quit" : $"scene {Application.loadedLevel} | time {Time.time:F2} | sounds [{Join(Engine.objects.Select(g => g.GetComponent<AudioSource>()).Where(a => a != null).Select(a => $"{a.gameObject.name}(volume {a.volume})").ToArray())}]");
 		if (Engine.quit) {
+			Console.WriteLine("quit");
 			return;
 		}
+		Console.WriteLine($"scene {Application.loadedLevel} | time {Time.time:F2} | sounds [{Join(Engine.objects.Select(g => g.GetComponent<AudioSource>()).Where(a => a != null).Select(a => $"{a.gameObject.name}(volume {a.volume})").ToArray())}]");
 		if (Application.loadedLevel == 0) {
 			Console.WriteLine($"active: {Active("mainMenuParent", "optionsMenuParent", "infoParent")} | volume slider interactable {Find("EffectVolume").GetComponent<Slider>().interactable}");
 			Console.WriteLine("texts: " + Join(new[] { "soundText", "msenstext", "msensaimtext", "fov-text" }.Select(n => $"\"{Find(n).GetComponent<Text>().text}\"").ToArray()));

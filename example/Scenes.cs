@@ -3,6 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class Scenes {
+	public static readonly string[] weapons = { "Rifle", "Knife", "Grenade" };
+
 	public static void Register() {
 		Engine.scenes.Clear();
 		Engine.scenes.Add(("MainMenu", Menu));
@@ -64,7 +66,7 @@ public static class Scenes {
 		health.gethit = Sound("gethitSound", 0.5f);
 		var camera = Make("Main Camera", player.transform, "MainCamera");
 		camera.AddComponent<Camera>();
-		foreach (var weapon in new[] { "Rifle", "Knife", "Grenade" }) {
+		foreach (var weapon in weapons) {
 			Make(weapon, camera.transform, weapon);
 		}
 		player.AddComponent<playerShoot>().currentWeapon = Find("Rifle");
