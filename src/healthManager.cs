@@ -33,7 +33,7 @@ public class healthManager : MonoBehaviour {
 	void Update () {
 		checkIfDead ();
 		playerGUI ();
-		// tookDamage is cleared after playerGUI has read it, so the slider refreshes once per hit
+		// tookDamage is cleared after playerGUI has read it, so the slider refreshes once per change
 		// and the flag lives for one frame.
 		if (tookDamage == true) {
 			tookDamage = false;
@@ -103,6 +103,7 @@ public class healthManager : MonoBehaviour {
 	/// </summary>
 	public void heal(){
 		Health += 10;
+		tookDamage = true;
 	}
 
 	public float getCurrentHealth(){

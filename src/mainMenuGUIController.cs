@@ -11,14 +11,12 @@ public class mainMenuGUIController : MonoBehaviour {
 	[HideInInspector]public bool firstTime = true;
 
 	private void Awake(){
-		// Saved values are read first, but while firstTime is true the block below overwrites them
-		// with defaults.
+		// Saved values are read first; the defaults below are set only while nothing is saved yet.
+		firstTime = !PlayerPrefs.HasKey ("FOV");
 		optionsMenuParent.transform.FindChild("Panel/Background/SoundOptions/EffectVolume").GetComponent<Slider>().value = PlayerPrefs.GetFloat("audioVolume");
 		optionsMenuParent.transform.FindChild("Panel/Background/MouseSensImage/mouseSensSlider").GetComponent<Slider>().value = PlayerPrefs.GetFloat("mouseSens");
 		optionsMenuParent.transform.FindChild("Panel/Background/AimSensitibility/AimSensSlider").GetComponent<Slider>().value = PlayerPrefs.GetFloat("mouseSensAim");
 		optionsMenuParent.transform.FindChild("Panel/Background/Fovimage/FOVSlider").GetComponent<Slider>().value = PlayerPrefs.GetFloat("FOV");
-		// firstTime starts true and is hidden from the Inspector, so this reset runs on every
-		// Awake unless something sets it false beforehand.
 		if (firstTime == true) {
 			optionsMenuParent.transform.FindChild("Panel/Background/SoundOptions/EffectVolume").GetComponent<Slider>().value = 1;
 			optionsMenuParent.transform.FindChild("Panel/Background/MouseSensImage/mouseSensSlider").GetComponent<Slider>().value = 2;

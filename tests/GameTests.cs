@@ -9,6 +9,7 @@ public class GameTests {
 
 	static mainMenuGUIController Menu() {
 		Scenes.Register();
+		PlayerPrefs.DeleteAll();
 		Engine.Load(0);
 		return Get<mainMenuGUIController>("Canvas");
 	}
@@ -49,10 +50,13 @@ public class GameTests {
 
 	[Fact]
 	public void OpeningShowsAndSavesTheDefaults() {
-		System.Array.ForEach(keys, k => PlayerPrefs.SetFloat(k, 5));
 		Menu();
 		Assert.Equal(new[] { "100 %", "2", "1", "70" }, new[] { "soundText", "msenstext", "msensaimtext", "fov-text" }.Select(n => Get<Text>(n).text));
 		Assert.Equal(new[] { 1f, 2, 1, 70 }, keys.Select(PlayerPrefs.GetFloat));
+		// Reopened, the menu keeps what was saved.
+		Get<Slider>("FOVSlider").value = 90;
+		Engine.Load(0);
+		Assert.Equal(("90", 90f), (Get<Text>("fov-text").text, PlayerPrefs.GetFloat("FOV")));
 	}
 
 	[Fact]

@@ -56,6 +56,8 @@ namespace UnityEngine {
 
 	public static class PlayerPrefs {
 		static readonly Dictionary<string, float> values = new();
+		public static bool HasKey(string key) => values.ContainsKey(key);
+		public static void DeleteAll() => values.Clear();
 		public static float GetFloat(string key) => values.TryGetValue(key, out var v) ? v : 0;
 		public static void SetFloat(string key, float value) {
 			values[key] = value;
