@@ -204,14 +204,14 @@ public class playerMovement : MonoBehaviour {
 			lastCount = headBobCounter;
 			if(stepSound!=null){
 				if(isWalking == false){
-					var walking = (GameObject)Instantiate(stepSound,transform.position,Quaternion.identity);
-					walking.GetComponent<AudioSource>().pitch = Random.Range(0.75f,1.25f);
-					Destroy(walking,walking.GetComponent<AudioSource>().clip.length);
-				} else {
 					var running = (GameObject)Instantiate(stepSound,transform.position,Quaternion.identity);
 					running.GetComponent<AudioSource>().pitch = Random.Range(0.75f,1.25f);
-					running.GetComponent<AudioSource>().volume = 0.3f;
 					Destroy(running,running.GetComponent<AudioSource>().clip.length);
+				} else {
+					var walking = (GameObject)Instantiate(stepSound,transform.position,Quaternion.identity);
+					walking.GetComponent<AudioSource>().pitch = Random.Range(0.75f,1.25f);
+					walking.GetComponent<AudioSource>().volume = 0.3f;
+					Destroy(walking,walking.GetComponent<AudioSource>().clip.length);
 				}
 			}
 		}
