@@ -66,8 +66,7 @@ public class mainMenuGUIController : MonoBehaviour {
 	/// </summary>
 	public void volumeLevel(){
 		float volume = optionsMenuParent.transform.FindChild ("Panel/Background/SoundOptions/EffectVolume").GetComponent<Slider> ().value;
-		float volumeText = volume * 100;
-		optionsMenuParent.transform.FindChild ("Panel/Background/SoundOptions/soundText").GetComponent<Text> ().text = Mathf.Round (volumeText) + " %";
+		optionsMenuParent.transform.FindChild ("Panel/Background/SoundOptions/soundText").GetComponent<Text> ().text = Mathf.Round (volume * 100) + " %";
 		// While muted, the stored volume stays 0 whatever the slider shows.
 		if (muted == false) {
 			PlayerPrefs.SetFloat("audioVolume",volume);
@@ -91,21 +90,21 @@ public class mainMenuGUIController : MonoBehaviour {
 	}
 
 	public void mouseSensitivity(){
-		float mousesenstext = optionsMenuParent.transform.FindChild ("Panel/Background/MouseSensImage/mouseSensSlider").GetComponent<Slider> ().value;
-		optionsMenuParent.transform.FindChild ("Panel/Background/MouseSensImage/msenstext").GetComponent<Text> ().text = "" + mousesenstext;
-		PlayerPrefs.SetFloat ("mouseSens", mousesenstext);
+		float mouseSens = optionsMenuParent.transform.FindChild ("Panel/Background/MouseSensImage/mouseSensSlider").GetComponent<Slider> ().value;
+		optionsMenuParent.transform.FindChild ("Panel/Background/MouseSensImage/msenstext").GetComponent<Text> ().text = "" + mouseSens;
+		PlayerPrefs.SetFloat ("mouseSens", mouseSens);
 	}
 
 	public void mouseSensitivityAiming(){
-		float mousesensAimtext = optionsMenuParent.transform.FindChild ("Panel/Background/AimSensitibility/AimSensSlider").GetComponent<Slider> ().value;
-		optionsMenuParent.transform.FindChild ("Panel/Background/AimSensitibility/msensaimtext").GetComponent<Text> ().text = "" + mousesensAimtext;
-		PlayerPrefs.SetFloat ("mouseSensAim", mousesensAimtext);
+		float mouseSensAim = optionsMenuParent.transform.FindChild ("Panel/Background/AimSensitibility/AimSensSlider").GetComponent<Slider> ().value;
+		optionsMenuParent.transform.FindChild ("Panel/Background/AimSensitibility/msensaimtext").GetComponent<Text> ().text = "" + mouseSensAim;
+		PlayerPrefs.SetFloat ("mouseSensAim", mouseSensAim);
 	}
 
 	public void Fov(){
-		float FOVtext = optionsMenuParent.transform.FindChild ("Panel/Background/Fovimage/FOVSlider").GetComponent<Slider> ().value;
-		optionsMenuParent.transform.FindChild ("Panel/Background/Fovimage/fov-text").GetComponent<Text> ().text = "" + FOVtext;
-		PlayerPrefs.SetFloat ("FOV", FOVtext);
+		float fov = optionsMenuParent.transform.FindChild ("Panel/Background/Fovimage/FOVSlider").GetComponent<Slider> ().value;
+		optionsMenuParent.transform.FindChild ("Panel/Background/Fovimage/fov-text").GetComponent<Text> ().text = "" + fov;
+		PlayerPrefs.SetFloat ("FOV", fov);
 	}
 
 	public void hoverOverButton(){
