@@ -70,24 +70,23 @@ namespace UnityEngine {
 	}
 
 	public class Transform : Component {
-		Transform up;
 		internal readonly List<Transform> children = new();
 		public Vector3 localPosition, localScale = new Vector3(1, 1, 1);
 		public Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent {
-			get => up;
-			set { up?.children.Remove(this); up = value; up?.children.Add(this); }
+			get;
+			set { field?.children.Remove(this); field = value; field?.children.Add(this); }
 		}
 
 		public Vector3 position {
-			get => up == null ? localPosition : up.position + up.rotation * localPosition;
-			set => localPosition = up == null ? value : Quaternion.Inverse(up.rotation) * (value - up.position);
+			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
+			set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
 		}
 
 		public Quaternion rotation {
-			get => up == null ? localRotation : up.rotation * localRotation;
-			set => localRotation = up == null ? value : Quaternion.Inverse(up.rotation) * value;
+			get => parent == null ? localRotation : parent.rotation * localRotation;
+			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
 		}
 
 		public Vector3 localEulerAngles {
